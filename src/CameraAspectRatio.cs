@@ -6,12 +6,12 @@ public class CameraAspectRatio : MonoBehaviour
     public const string Identifier_B = "iPhone10,6";
 
     /// <summary>
-    /// Returns false on every device, so every caller that tests it takes its non-iPhone-X path.
+    /// True on the two device models named above, so that callers take their iPhone X path there.
     /// </summary>
     public static bool IsIphoneX
     {
         get{
-           return false;
+           return SystemInfo.deviceModel == Identifier_A || SystemInfo.deviceModel == Identifier_B;
         }  
     }
 

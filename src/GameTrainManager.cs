@@ -163,6 +163,8 @@ public class GameTrainManager : MonoBehaviour
         Time.timeScale = 1;
 
         ZPlayerPrefs.Initialize("YOUR_PREFS_PASSWORD", "YOUR_PREFS_SALT");
+        // The level select opens on the page of this level.
+        ZPlayerPrefs.SetInt("activeLevel", level);
 
         panelResult.SetActive(false);
         panelPause.SetActive(false);
@@ -222,11 +224,12 @@ public class GameTrainManager : MonoBehaviour
 
         liveSize = panelNyawaCount.transform.localScale;
 
-        // A granted rewarded ad adds one life to both the current and maximum count, and the flag
-        // is consumed so it applies to one run only. The enlarged life panel shrinks back toward
-        // liveSize in Update.
+        // A granted rewarded ad adds one life to both the current and maximum count, marks the run
+        // with isWatchAds for the star rules, and the flag is consumed so it applies to one run only.
+        // The enlarged life panel shrinks back toward liveSize in Update.
         if (LP.rewardedAd)
         {
+            isWatchAds = true;
             maxNyawaCount++;
             nyawaCount++;
             LP.rewardedAd = false;
@@ -716,8 +719,9 @@ public class GameTrainManager : MonoBehaviour
             // when the new score beats it.
             if (nyawaCount == 0)
             {
-                if (LP.ShowAds)
+                if (LP.ShowAds && showAds)
                 {
+                    showAds = false;
                     if (AM.interstitial.IsLoaded())
                     {
                         AM.interstitial.Show();

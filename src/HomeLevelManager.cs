@@ -44,7 +44,7 @@ public class HomeLevelManager : MonoBehaviour
         // Integer division drops any partial page, e.g. 15 levels / 6 gives 2.
         levelPages = levels / levelStep;
 
-        ZPlayerPrefs.Initialize("PREFS_PASSWORD_PLACEHOLDER", "PREFS_SALT_PLACEHOLDER");
+        ZPlayerPrefs.Initialize("YOUR_PREFS_PASSWORD", "YOUR_PREFS_SALT");
 
         int activeLevel = ZPlayerPrefs.GetInt("activeLevel");
 

@@ -12,11 +12,12 @@ static class Play
 {
     public const float Step = 0.02f;
 
-    // A fresh run that starts in the given scene.
-    public static void Load(string scene, bool unlockAll = false)
+    // A fresh run that starts in the given scene, on the device that `setup` sets.
+    public static void Load(string scene, bool unlockAll = false, Action setup = null)
     {
         Engine.Reset();
         Scenes.Register(unlockAll);
+        setup?.Invoke();
         Go(scene);
     }
 
@@ -50,6 +51,8 @@ static class Play
     }
 
     public static string Text(string name) { return GameObject.Find(name).GetComponentInChildren<TextMeshProUGUI>().text; }
+
+    public static string Sprite(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().sprite.name; }
 
     public static bool Shown(string name) { return GameObject.Find(name); }
 
