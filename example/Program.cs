@@ -15,8 +15,7 @@ public static class Program
     {
         Scenes.Register(args.Contains("--unlock-all-level"));
         SceneManager.LoadScene("Home");
-        Engine.Frame(Step);
-        Engine.Frame(Step);
+        Settle();
         Print();
         string line;
         while (!Engine.Quit && (line = Console.ReadLine()) != null)
@@ -32,12 +31,12 @@ public static class Program
                     continue;
                 }
                 Engine.Tap(target);
-                Engine.Frame(Step);
+                Settle();
             }
             else if (words[0] == "key" && arg == "escape")
             {
                 Engine.Press(KeyCode.Escape);
-                Engine.Frame(Step);
+                Settle();
             }
             else if (words[0] == "wait" && float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds))
             {
@@ -50,6 +49,13 @@ public static class Program
             }
             Print();
         }
+    }
+
+    // Two frames: one in which a tap or key acts and a load takes effect, one that starts a new scene.
+    static void Settle()
+    {
+        Engine.Frame(Step);
+        Engine.Frame(Step);
     }
 
     // The active scene, every active object's text, image sprite and (for trains) sprite and position,
