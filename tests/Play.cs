@@ -59,13 +59,16 @@ static class Play
     public static int Saved(string key) { return ZPlayerPrefs.GetInt(key); }
 
     // Sets the switch for each train as it nears it: to its own colour's station, or to the other one
-    // for the first `wrong` trains. Runs until the result panel shows; gives the last HUD train count.
-    public static string Route(int wrong = 0, float maxSeconds = 60)
+    // for the first `wrong` trains. Runs until `until` holds (by default, till the result panel shows);
+    // gives the last HUD train count.
+    public static string Route(int wrong = 0, Func<bool> until = null)
     {
+        until = until ?? (() => Shown("PANEL_Result"));
         var wantsBend = new Dictionary<GameTrain, bool>();
         string hud = null;
-        for (float t = 0; t < maxSeconds && !Shown("PANEL_Result"); t += Step)
+        for (float t = 0; !until(); t += Step)
         {
+            Assert.True(t < 120, "the run did not end");
             GameTrain next = null;
             foreach (GameTrain train in UnityEngine.Object.FindObjectsOfType<GameTrain>())
             {
@@ -80,7 +83,6 @@ static class Play
             hud = Text("PANEL_JumlahKereta");
             Frames(1);
         }
-        Assert.True(Shown("PANEL_Result"), "the stage did not end");
         return hud;
     }
 }
