@@ -28,7 +28,7 @@ public static class Scenes
             }
     }
 
-    public static Sprite Art(string name, float width = 1, float height = 1)
+    static Sprite Art(string name, float width = 1, float height = 1)
     {
         if (!sprites.TryGetValue(name, out Sprite sprite)) sprites[name] = sprite = new Sprite(name, width, height);
         return sprite;
@@ -204,9 +204,7 @@ public static class Scenes
     {
         Common();
         Obj("Gate", Obj("Rel_Gerbang", tag: "Rel_Gerbang").transform, 0, -3);
-        GameObject prefab = Train("Train", 0.7f, 0);
-        roots.Remove(prefab);
-        Engine.MakePrefab(prefab);
+        GameObject prefab = Engine.MakePrefab(Hidden(Train("Train", 0.7f, 0)));
 
         // The switch: path 0 runs straight up to station 0; path 1 holds a right curve to station 1.
         GameObject rail = Trigger("Rel_Switch", null, 0, 0, 0.5f);
