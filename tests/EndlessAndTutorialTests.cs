@@ -4,8 +4,6 @@ using static Play;
 
 public class EndlessTests
 {
-    static GameTrainManager Game { get { return GameTrainManager.instance; } }
-
     [Fact]
     public void EndlessRunsFromGoUntilLivesRunOutAndKeepsTheBestScore()
     {

@@ -1,14 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
 public class HomeTests
 {
-    static string Scene() { return SceneManager.GetActiveScene().name; }
-
     static System.Collections.Generic.List<string> Triggers() { return GameObject.Find("HomeUI").GetComponent<Animator>().triggers; }
 
     [Fact]

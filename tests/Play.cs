@@ -50,6 +50,10 @@ static class Play
         Frames(1);
     }
 
+    public static string Scene() { return SceneManager.GetActiveScene().name; }
+
+    public static GameTrainManager Game { get { return GameTrainManager.instance; } }
+
     public static string Text(string name) { return GameObject.Find(name).GetComponentInChildren<TextMeshProUGUI>().text; }
 
     public static string Sprite(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().sprite.name; }

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static Play;
 
 public class StageRuleTests
 {
-    static GameTrainManager Game { get { return GameTrainManager.instance; } }
-
-    static string Scene() { return SceneManager.GetActiveScene().name; }
-
     static int Stars() { return new[] { "STAR_1", "STAR_2", "STAR_3" }.Count(Shown); }
 
     // Ends the stage in play as if every train had arrived, `wrong` of them at the wrong station.

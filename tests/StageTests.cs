@@ -32,7 +32,7 @@ public class StageJoinTests
         Route();
         Click("BUTTON_Home");
         Frames(1);
-        Assert.Equal("Home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("Home", Scene());
         Assert.Equal("unlocked", Sprite("BUTTON_Slot4"));
         Assert.Equal("locked", Sprite("BUTTON_Slot5"));
     }
