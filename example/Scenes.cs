@@ -163,6 +163,7 @@ public static class Scenes
             int subLevelToGo = r + 1;
             Btn("BUTTON_SubLevel" + subLevelToGo, panel.transform, () => subLevel.OnButtonClicked(subLevelToGo));
         }
+        Btn("BUTTON_CloseSubLevel", panel.transform, () => panel.SetActive(false));
         subLevel.levelA = rows[0];
         subLevel.levelB = rows[1];
         subLevel.levelC = rows[2];
@@ -179,7 +180,7 @@ public static class Scenes
             ("levelUnlockSprites", new[] { Art("locked"), Art("unlocked") }), ("subLevelPanel", subLevel), ("animator", animator));
         Btn("BUTTON_Next", select.transform, levels.NextPage);
         Btn("BUTTON_Previous", select.transform, levels.PreviousPage);
-        Btn("BUTTON_Back", select.transform, levels.OnBackButtonClicked);
+        Btn("BUTTON_Back", select.transform, homeUI.ToHome);
     }
 
     // A train: GameTrain, its sound, a collider and a sprite on a child, heading up.

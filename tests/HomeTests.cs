@@ -64,6 +64,14 @@ public class HomeTests
         Assert.Equal(new[] { "star", "star", "grey" }, Row("Row1"));
         Assert.Equal(new[] { "grey", "grey", "grey" }, Row("Row2"));
         Assert.False(Shown("TEXT_Star"));
+        Click("BUTTON_CloseSubLevel");
+        Assert.False(Shown("SubLevelPanel"));
+        ZPlayerPrefs.SetInt("level3Unlock", 1);
+        Click("BUTTON_Slot4");
+        Assert.Equal("LEVEL 4", PanelText("TEXT_Level"));
+        Assert.Equal(new[] { "grey", "grey", "grey" }, Row("Row1"));
+        Click("BUTTON_CloseSubLevel");
+        Click("BUTTON_Slot3");
         Click("BUTTON_SubLevel2");
         Assert.Contains("error: Not Unlocked..,", Engine.Events);
         Assert.Equal("Home", Scene());
@@ -71,10 +79,16 @@ public class HomeTests
         Assert.Equal("Level3.1", Scene());
 
         Load("Home", unlockAll: true);
+        Click("BUTTON_Play");
         Click("BUTTON_Next");
         Click("BUTTON_Slot2");
-        Assert.Equal("Get 4 star to unlock next level", GameObject.Find("TEXT_Star").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Get 4 star to unlock next level", PanelText("TEXT_Star"));
+        Click("BUTTON_Back");
+        Escape();
+        Assert.True(Engine.Quit);
     }
+
+    static string PanelText(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
     static string[] Row(string row)
     {
