@@ -123,7 +123,7 @@ public static class Scenes
 
         GameObject ui = Obj("HomeUI");
         Animator animator = Add<Animator>(ui);
-        HomeUI homeUI = Add<HomeUI>(ui, ("unlockAllLevel", unlockAll));
+        HomeUI homeUI = Add<HomeUI>(ui, ("unlockAllLevel", unlockAll), ("privacyPolicyUrl", "https://example.com/privacy-policy"));
         Button play = Btn("BUTTON_Play", null, homeUI.ToLevel, typeof(RectTransform));
         Add<SetupButtons>(play.gameObject);
         Button sound = Btn("BUTTON_Sound", null, null);

@@ -637,12 +637,14 @@ public class GameTrainManager : MonoBehaviour
                             ZPlayerPrefs.SetInt(key, 1);
                         }
 
-                        // On level 13 the next-level button stays visible only with the full 9
-                        // stars.
+                        // On level 13 the full 9 stars unlock the next level; without them the
+                        // next-level button is hidden.
                         if (level == 13)
                         {
                             if (ZPlayerPrefs.GetInt("level" + level + "Star") == 9)
                             {
+                                key = "level" + (level + 1) + ".1Unlock";
+                                ZPlayerPrefs.SetInt("level" + (level + 1) + "Unlock", 1);
                                 ZPlayerPrefs.SetInt(key, 1);
                             }
                             else
@@ -809,7 +811,7 @@ public class GameTrainManager : MonoBehaviour
 
         // From level 7 on, moving ahead goes through the offer panel with the game frozen, and the
         // target scene is stored in LevelPass.levelName. After sub-level 3 this happens only when
-        // the stored level star value is 3; otherwise the game returns to Home.
+        // the level's stars have unlocked the next level; otherwise the game returns to Home.
         if (level < 7)
         {
             SceneManager.LoadScene(levelMoveAfter);
@@ -818,7 +820,7 @@ public class GameTrainManager : MonoBehaviour
         {
             if (subLevel == 3)
             {
-                if (ZPlayerPrefs.GetInt("level" + level + "Star") == 3)
+                if (ZPlayerPrefs.GetInt("level" + (level + 1) + "Unlock") == 1)
                 {
                     Time.timeScale = 0;
                     LP.levelName = levelMoveAfter;
@@ -850,7 +852,6 @@ public class GameTrainManager : MonoBehaviour
             else
             {
                 AM.RequestInterstitial();
-                OnRetryButtonClickedOnAdsClosed();
             }
         }
         OnRetryButtonClickedOnAdsClosed();

@@ -7,6 +7,7 @@ public class HomeUI : MonoBehaviour
     private int menuId;
 
     public bool clearPlayerPrefs, unlockAllLevel;
+    public string privacyPolicyUrl;
     LevelPass LP;
 
     private void Start() 
@@ -90,6 +91,6 @@ public class HomeUI : MonoBehaviour
 
     public void OnPrivacyPolicyButtonClicked()
     {
-        AndroidModel.AdShowVideoAd();
+        Application.OpenURL(privacyPolicyUrl);
     }
 }

@@ -62,15 +62,14 @@ public class SpriteFitter : MonoBehaviour
         Vector3 tempScale = new Vector3(1,1,1);
         // if the image should keep its aspect ratio
         if(keepAspect) {
-            Vector2 aspectRatio = new Vector2(9,16);
-            // if the current width of the image is small than the ratio
+            // the larger fill factor goes to both axes, so the image covers the screen unstretched
             if((worldScreenWidth  /width) > (worldScreenHeight / height)) {
                 tempScale.x = (worldScreenWidth  /width);
-                tempScale.y = tempScale.x * aspectRatio.y;
+                tempScale.y = tempScale.x;
             }
             else {  // if the height is too small
                 tempScale.y = (worldScreenHeight / height);
-                tempScale.x = tempScale.y * aspectRatio.x;
+                tempScale.x = tempScale.y;
             }
         }
         else {

@@ -154,6 +154,9 @@ public class HomeTests
         SpriteFitter fitter = GameObject.Find("Background").GetComponent<SpriteFitter>();
         Assert.Equal(2.8125f, fitter.transform.localScale.x, 4);
         Assert.Equal(5f, fitter.transform.localScale.y, 4);
+        fitter.Resize(true);
+        Assert.Equal(5f, fitter.transform.localScale.x, 4);
+        Assert.Equal(5f, fitter.transform.localScale.y, 4);
         fitter.FitCamera();
         Assert.Equal(5f, fitter.transform.localScale.x, 4);
         Screen.width = 1200;
@@ -181,9 +184,11 @@ public class HomeTests
     }
 
     [Fact]
-    public void HomeTrainOrbiterAndEndlessLabel()
+    public void HomeTrainOrbiterEndlessLabelAndPrivacyPolicy()
     {
         Load("Home");
+        Click("BUTTON_PrivacyPolicy");
+        Assert.Equal("opened https://example.com/privacy-policy", Engine.Events.Last());
         HomeTrain train = GameObject.Find("HomeTrain").GetComponent<HomeTrain>();
         SpriteRenderer head = GameObject.Find("Head").GetComponent<SpriteRenderer>();
         var seen = Enumerable.Range(0, 20).Select(_ => { train.RandomizeTrain(); return head.sprite.name; }).Distinct().OrderBy(s => s);

@@ -37,8 +37,11 @@ public class StageRuleTests
         Assert.True(train.position.y > y);
 
         Click("BUTTON_Pause");
+        AdManager.singleton.interstitial = new GoogleMobileAds.Api.InterstitialAd("not loaded");
+        Engine.Events.Clear();
         Click("BUTTON_PauseRetry");
         Assert.Contains("loaded Level3.1", Engine.Events);
+        Assert.Single(Engine.Events, "played click");
 
         Load("Level8.1");
         Click("BUTTON_Pause");
@@ -139,16 +142,19 @@ public class StageRuleTests
     }
 
     [Fact]
-    public void LevelThirteenShowsNextOnlyWithNineStars()
+    public void LevelThirteenShowsNextAndUnlocksTheEndlessLevelOnlyWithNineStars()
     {
-        Load("Level14.1");
+        Load("Level14.3");
         Finish();
         Assert.False(Shown("BUTTON_Next"));
-        Load("Level14.1");
+        Assert.Equal(0, Saved("level14Unlock"));
+        Load("Level14.3");
+        ZPlayerPrefs.SetInt("level13.1Star", 3);
         ZPlayerPrefs.SetInt("level13.2Star", 3);
-        ZPlayerPrefs.SetInt("level13.3Star", 3);
         Finish();
         Assert.True(Shown("BUTTON_Next"));
+        Assert.Equal(1, Saved("level14Unlock"));
+        Assert.Equal(1, Saved("level14.1Unlock"));
     }
 
     [Theory]
@@ -165,13 +171,18 @@ public class StageRuleTests
     }
 
     [Fact]
-    public void NextAfterSubLevelThreeFromLevelSevenGoesHomeUnlessTheLevelHasThreeStars()
+    public void NextAfterSubLevelThreeFromLevelSevenGoesHomeUnlessTheNextLevelIsUnlocked()
     {
+        Load("Level8.3");
+        Finish();
+        Click("BUTTON_Next");
+        Assert.Equal("Home", Scene());
         Load("Level8.3");
         ZPlayerPrefs.SetInt("level7.1Star", 3);
         Finish();
         Click("BUTTON_Next");
-        Assert.Equal("Home", Scene());
+        Assert.True(Shown("PANEL_Offer"));
+        Assert.Equal("Level9.1", LevelPass.singleton.levelName);
     }
 
     [Fact]

@@ -42,6 +42,9 @@ namespace UnityEngine
         public static string identifier = "com.example.traingame";
         public static string loadedLevelName { get { return Engine.activeScene; } }
 
+        // Nothing is opened here; the host is told the address.
+        public static void OpenURL(string url) { Engine.Say("opened " + url); }
+
         // Ends the host's run.
         public static void Quit()
         {
