@@ -3,6 +3,7 @@ using UnityEngine;
 public class GameRailManagerLimit : MonoBehaviour
 {
     private GameRailManager parent;
+    private int trainsInside;
 
     private void Start()
     {
@@ -14,7 +15,8 @@ public class GameRailManagerLimit : MonoBehaviour
         if (collision.gameObject.tag == "Train")
         {
             // While a train is inside this trigger, the parent rail cannot switch path, so a track
-            // never changes under a passing train.
+            // never changes under a passing train. Trains inside are counted, as two can overlap it.
+            trainsInside++;
             parent.canChangeRailPath = false;
         }
     }
@@ -22,7 +24,8 @@ public class GameRailManagerLimit : MonoBehaviour
     {
         if (collision.gameObject.tag == "Train")
         {
-            parent.canChangeRailPath = true;
+            trainsInside--;
+            parent.canChangeRailPath = trainsInside == 0;
         }
     }
 }

@@ -255,7 +255,7 @@ public class GameTrainManager : MonoBehaviour
         }
         else
         {
-            trainAudio.mute = false;
+            trainAudio.mute = true;
         }
 
         panelNyawaCount.transform.localScale = Vector3.Lerp(panelNyawaCount.transform.localScale, liveSize, Time.deltaTime * 4);

@@ -41,8 +41,8 @@ public class HomeLevelManager : MonoBehaviour
     private void Start()
     {
         LP = LevelPass.singleton;
-        // Integer division drops any partial page, e.g. 15 levels / 6 gives 2.
-        levelPages = levels / levelStep;
+        // Rounds up so that a partly filled last page counts, e.g. 15 levels / 6 gives 3.
+        levelPages = (levels + levelStep - 1) / levelStep;
 
         ZPlayerPrefs.Initialize("YOUR_PREFS_PASSWORD", "YOUR_PREFS_SALT");
 
