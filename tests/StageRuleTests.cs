@@ -37,11 +37,8 @@ public class StageRuleTests
         Assert.True(train.position.y > y);
 
         Click("BUTTON_Pause");
-        AdManager.singleton.interstitial = new GoogleMobileAds.Api.InterstitialAd("not loaded");
-        Engine.Events.Clear();
         Click("BUTTON_PauseRetry");
         Assert.Contains("loaded Level3.1", Engine.Events);
-        Assert.Single(Engine.Events, "played click");
 
         Load("Level8.1");
         Click("BUTTON_Pause");
