@@ -340,7 +340,7 @@ public class GameTrainManager : MonoBehaviour
                         GameTrain trainComp = train.GetComponent<GameTrain>();
                         // trainIndex is the same value as the sprite index, so the sprite order
                         // has to match whatever the train index is compared against.
-                        trainComp.trainIndex = (int)randomIndex;
+                        trainComp.trainIndex = randomIndex;
 
                         // Level 6 and above overrides the level 2 speeds, so only straightSpeed
                         // changes between the two bands.
@@ -630,8 +630,8 @@ public class GameTrainManager : MonoBehaviour
                         }
 
                         // Every branch above funnels into this single write, which happens only if
-                        // the chosen key is not yet set. An empty key (level 0 never sets a write,
-                        // level 6+ sub 3 without the threshold) skips it.
+                        // the chosen key is not yet set. An empty key (level 13 after sub-level 3)
+                        // skips it.
                         if (!string.IsNullOrEmpty(key) && ZPlayerPrefs.GetInt(key, 0, true) == 0)
                         {
                             ZPlayerPrefs.SetInt(key, 1);
@@ -656,7 +656,7 @@ public class GameTrainManager : MonoBehaviour
                 }
 
                 // Update keeps running while timeScale is 0, so this whole result block runs again
-                // every frame after the stage ends. That is why the star writes below are guarded
+                // every frame after the stage ends. That is why the star writes above are guarded
                 // by a comparison with the stored value. Levels 0 and 1 simply overwrite their
                 // value.
                 Time.timeScale = 0;
@@ -680,7 +680,7 @@ public class GameTrainManager : MonoBehaviour
                 }
 
                 GameTrain trainComp = train.GetComponent<GameTrain>();
-                trainComp.trainIndex = (int)randomIndex;
+                trainComp.trainIndex = randomIndex;
 
                 // Speed rises by 0.1 every 5 spawned trains (integer division) and is capped at
                 // 0.4, which is reached at the 20th train. For example, trainCountIndex 12 gives
